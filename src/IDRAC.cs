@@ -194,8 +194,9 @@ namespace DAO
             Logger.getLogger().Info("IDRAC.CertificateMatches(): Certificate Subject is " + m_certificate.Subject);
             Logger.getLogger().Info("IDRAC.CertificateMatches(): Certificate Identifier is " + id);
 
-            // Both sides are lowered, so "ABC1234" matches "abc1234". This throws if Name is null.
-            Boolean matches = id.ToLower().Equals(Name.ToLower());
+            // Both sides are lowered, so "ABC1234" matches "abc1234". A record without a tag never
+            // matches.
+            Boolean matches = Name != null && id.ToLower().Equals(Name.ToLower());
             Logger.getLogger().Info("IDRAC.CertificateMatches(): Returning " + matches.ToString());
                 
             if (matches)
@@ -320,11 +321,10 @@ namespace DAO
         /// <returns>True if they are the same.</returns>
         public override bool Equals(Object idrac)
         {
-            // Equality is by service tag, case-sensitive, unlike the certificate check. Passing a
-            // non-IDRAC throws InvalidCastException, and a null Name on the argument throws
-            // NullReferenceException.
-            IDRAC rac = (IDRAC)idrac;
-            return rac.Name.Equals(Name);
+            // Equality is by service tag, case-sensitive, unlike the certificate check. Null or a
+            // non-IDRAC is never equal, and a record without a tag equals only itself.
+            IDRAC rac = idrac as IDRAC;
+            return rac != null && (Object.ReferenceEquals(rac, this) || (rac.Name != null && rac.Name.Equals(Name)));
         }
 
         /// <summary>
@@ -334,7 +334,7 @@ namespace DAO
         public override int GetHashCode()
         {
             // A null Name falls back to reference hashing. Two unnamed records are then equal only
-            // if they are the same object, and only when the argument's Name is not null.
+            // if they are the same object.
             if (Name != null)
                 return Name.GetHashCode();
             return base.GetHashCode();

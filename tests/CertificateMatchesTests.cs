@@ -75,14 +75,15 @@ namespace tests
         }
 
         [Theory]
-        [InlineData("1", "CN=abc1234, O=Example", true)]
-        [InlineData("1", "O=Example", false)]
-        [InlineData("1", "CN=XYZ9876, O=Example", false)]
-        [InlineData("3", "CN=abc1234, O=Example", false)]
-        public void CertificateMatchesServiceTag(String flags, String subject, Boolean expected)
+        [InlineData("ABC1234", "1", "CN=abc1234, O=Example", true)]
+        [InlineData("ABC1234", "1", "O=Example", false)]
+        [InlineData("ABC1234", "1", "CN=XYZ9876, O=Example", false)]
+        [InlineData(null, "1", "CN=abc1234, O=Example", false)]
+        [InlineData("ABC1234", "3", "CN=abc1234, O=Example", false)]
+        public void CertificateMatchesServiceTag(String tag, String flags, String subject, Boolean expected)
         {
             HttpClientCertificate certificate = new HttpContext(new CertificateWorkerRequest(flags, subject)).Request.ClientCertificate;
-            Assert.Equal(expected, new IDRAC("ABC1234", certificate).CertificateMatches());
+            Assert.Equal(expected, new IDRAC(tag, certificate).CertificateMatches());
         }
     }
 }

@@ -46,6 +46,11 @@ namespace tests
 
             set.Add(new IDRAC("abc1234", 1));
             Assert.Equal(2, set.Count);
+
+            IDRAC named = new IDRAC("ABC1234", 1);
+            IDRAC unnamed = new IDRAC();
+            Assert.False(named.Equals(null) || named.Equals("ABC1234") || named.Equals(unnamed) || unnamed.Equals(new IDRAC()));
+            Assert.True(unnamed.Equals(unnamed));
         }
 
         [Fact]
