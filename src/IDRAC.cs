@@ -222,13 +222,13 @@ namespace DAO
             if (m_certificate.Subject == null || m_certificate.Subject.Trim().Length == 0)
                 return null;
 
-            string commonName = m_certificate.Subject;
+            string subject = m_certificate.Subject;
 
             string token;
          
             // Splitting on every comma means a value holding an escaped comma is cut short. For
             // example, "CN=ABC1234, O=Org" gives the tokens "cn=abc1234" and "o=org".
-            string[] tokens = commonName.Split(',');
+            string[] tokens = subject.Split(',');
             foreach (string s in tokens)
             {
                 token = s.Trim().ToLower();
