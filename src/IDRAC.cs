@@ -185,11 +185,9 @@ namespace DAO
                 return false;
             }
 
-            Boolean result = false;
-        
             // Validity only counts once the name also matches. A valid certificate for another tag
             // still returns false.
-            result = m_certificate.IsValid;
+            Boolean result = m_certificate.IsValid;
             Logger.getLogger().Info("IDRAC.CertificateMatches(): m_certificate.IsValid = " + result.ToString());
             Logger.getLogger().Info("IDRAC.CertificateMatches(): Certificate Subject is " + m_certificate.Subject);
             Logger.getLogger().Info("IDRAC.CertificateMatches(): Certificate Identifier is " + id);
