@@ -21,7 +21,7 @@ namespace DAO
         private int m_id;
 
         /// <summary>
-        /// An all-zero MAC passed to IDRACIP MAC setter is stored as DEFAULT_MAC instead.
+        /// An all-zero MAC passed to the IDRACMAC setter is stored as DEFAULT_MAC instead.
         /// </summary>
         private static readonly string BAD_MAC = "00:00:00:00:00:00";
 
